@@ -16,7 +16,7 @@ using Type = System.Type;
 /// </summary>
 public static class Program
 {
-    public const float FrameTime = 0.02f;
+    const float FrameTime = 0.02f;
 
     static bool quit;
 
@@ -84,7 +84,7 @@ public static class Program
         Engine.Frame(FrameTime);
     }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = 0; i < System.Math.Round(seconds / FrameTime); i++)
             Engine.Frame(FrameTime);
