@@ -9,7 +9,10 @@ public class SDKManager : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = new SDKManager();
+            // Finds the scene's object even before its Awake has run; makes one only if there is none.
+            instance = FindObjectOfType<SDKManager>();
+            if (instance == null)
+                instance = new GameObject("SDKManager").AddComponent<SDKManager>();
         }
 
         return instance;
@@ -20,7 +23,7 @@ public class SDKManager : MonoBehaviour
         // callbacks below.
         this.name = "SDKManager";
 
-        if (instance)
+        if (instance && instance != this)
         {
             // A second instance arriving in a later scene removes itself here, so only the first
             // object survives and keeps receiving native callbacks.
@@ -110,16 +113,17 @@ public class SDKManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the activity fetched in Start; before Start has run on Android, ao is still null.
+    /// Uses the activity fetched in Start; before Start has run on Android, or on other platforms,
+    /// nothing is shown.
     /// </summary>
     public void ShowToast(string msg = "")
     {
-        ao.Call("showToast", msg);
+        ao?.Call("showToast", msg);
     }
 
     public void showAd(int ID = 0)
     {
-        string tt = ao.Call<string>("getChannel");
+        string tt = ao?.Call<string>("getChannel");
 
         if (tt == "oppo" || tt == "vivo" || tt == "4399")
         {
@@ -138,7 +142,7 @@ public class SDKManager : MonoBehaviour
             {
                 // Fetched fresh on every request rather than reusing the field, so this works even
                 // if Start has not run yet.
-                AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
+                using AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
 
                 if (ao != null)
                 {
@@ -206,7 +210,7 @@ public class SDKManager : MonoBehaviour
         {
             using (AndroidJavaClass jyhD = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
+                using AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
 
                 if (ao != null)
                 {

@@ -24,8 +24,11 @@ public class TCS_OrbitCamera : MonoBehaviour
     {
         var angles = transform.eulerAngles;
         x = angles.y;
-        // Starts the angles from the camera's current rotation.
-        y = angles.x;
+        // Starts the angles from the camera's current rotation, the pitch read as -180 to 180 to
+        // match the limits.
+        y = angles.x > 180f ? angles.x - 360f : angles.x;
+        smoothX = x;
+        smoothY = y;
 
         if (GetComponent<Rigidbody>())
             GetComponent<Rigidbody>().freezeRotation = true;
@@ -35,9 +38,8 @@ public class TCS_OrbitCamera : MonoBehaviour
     {
         if (target)
         {
-            // The yaw grows by a fixed xSpeed*0.02 per frame plus 20 degrees per second, so the
-            // rate also rises with frame rate.
-            x += xSpeed * .02f + 20 * Time.deltaTime;
+            // The yaw grows by xSpeed plus 20 degrees per second.
+            x += xSpeed * Time.deltaTime + 20 * Time.deltaTime;
             // Smoothing makes the camera trail the target angle instead of jumping.
             smoothX = Mathf.Lerp(smoothX, x, Time.deltaTime * 5);
             smoothY = Mathf.Lerp(smoothY, y, Time.deltaTime * 5);

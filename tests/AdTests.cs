@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -16,6 +17,25 @@ public class AdTests : GameTest
         Run("MenuHandler MainMenu", "wait 0.1");
         Assert.Same(first, Assert.Single(Object.FindObjectsOfType<SDKManager>()));
         Assert.Same(first, SDKManager.GetInstance());
+    }
+
+    [Fact]
+    public void GetInstanceBeforeAwakeReturnsTheSceneObject()
+    {
+        Engine.Reset();
+        SDKManager early = null;
+        SceneManager.AddScene(2, "Early", () =>
+        {
+            new GameObject("SDK Bridge").AddComponent<SDKManager>();
+            early = SDKManager.GetInstance();
+        });
+        SceneManager.LoadScene(2);
+        Engine.Frame(0.02f);
+        Assert.Same(early, Assert.Single(Object.FindObjectsOfType<SDKManager>()));
+        Assert.Same(early, SDKManager.GetInstance());
+        Calls.Clear();
+        early.ShowToast("hello");
+        Assert.Equal(new[] { "showToast(hello)" }, Calls);
     }
 
     [Fact]

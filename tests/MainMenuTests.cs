@@ -228,15 +228,17 @@ public class MainMenuTests : GameTest
         Assert.InRange(Find("Left Light").GetComponent<Light>().color.b - material.color.b, -0.05f, 0.05f);
     }
 
-    [Fact]
-    public void ShowroomCameraCirclesItsTargetWithinItsPitchLimits()
+    [Theory]
+    [InlineData(85f, 80f)]
+    [InlineData(-10f, 350f)]
+    public void ShowroomCameraCirclesItsTargetWithinItsPitchLimits(float startPitch, float pitch)
     {
         Transform showroomCamera = Find("Showroom Camera").transform;
-        showroomCamera.rotation = Quaternion.Euler(85f, 0f, 0f);
+        showroomCamera.rotation = Quaternion.Euler(startPitch, 0f, 0f);
         Run("MenuHandler ShowroomMenu", "wait 10");
         Vector3 start = showroomCamera.position;
         Assert.Equal(10f, (start - Find("Showroom Spot").transform.position).magnitude, 3);
-        Assert.InRange(showroomCamera.eulerAngles.x, 79.9f, 80.01f);
+        Assert.InRange(showroomCamera.eulerAngles.x, pitch - 0.1f, pitch + 0.01f);
 
         Run("wait 1");
         Assert.NotEqual(start, showroomCamera.position);
