@@ -48,9 +48,9 @@ public class SDKManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
         {
 
-            using (AndroidJavaClass jyhD = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
+                ao = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
 
                 if (symbol == "OPPO")//OPPO
                 {
@@ -123,9 +123,9 @@ public class SDKManager : MonoBehaviour
 
     public void showAd(int ID = 0)
     {
-        string tt = ao?.Call<string>("getChannel");
+        string channel = ao?.Call<string>("getChannel");
 
-        if (tt == "oppo" || tt == "vivo" || tt == "4399")
+        if (channel == "oppo" || channel == "vivo" || channel == "4399")
         {
         }
     }
@@ -138,11 +138,11 @@ public class SDKManager : MonoBehaviour
         Debug.Log("调用广告了     " + Type + "   " + ID);
         if (Application.platform == RuntimePlatform.Android)
         {
-            using (AndroidJavaClass jyhD = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
                 // Fetched fresh on every request rather than reusing the field, so this works even
                 // if Start has not run yet.
-                using AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
+                using AndroidJavaObject ao = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
 
                 if (ao != null)
                 {
@@ -208,9 +208,9 @@ public class SDKManager : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            using (AndroidJavaClass jyhD = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                using AndroidJavaObject ao = jyhD.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
+                using AndroidJavaObject ao = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");//实例化对象
 
                 if (ao != null)
                 {
