@@ -32,7 +32,7 @@ public class TCS_GameplayHandler : MonoBehaviour
 
     void Start()
     {
-        GameObject go = (GameObject)Instantiate(TCS_PlayerVehicles.Instance.vehicles[PlayerPrefs.GetInt("SelectedVehicleIndex")].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation);
+        GameObject go = Instantiate(TCS_PlayerVehicles.Instance.vehicles[PlayerPrefs.GetInt("SelectedVehicleIndex")].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation);
         player = go.GetComponent<TCS_PlayerHandler>();
 
         if (OnPlayerSpawned != null)

@@ -107,7 +107,7 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
         // vehicle list, so vehicleIndex indexes both.
         for (int i = 0; i < TCS_PlayerVehicles.Instance.vehicles.Length; i++)
         {
-            GameObject go = (GameObject)Instantiate(TCS_PlayerVehicles.Instance.vehicles[i].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
+            GameObject go = Instantiate(TCS_PlayerVehicles.Instance.vehicles[i].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
             // Stops each showroom copy from being driven; objects without the handler ignore the
             // message.
             go.SendMessage("DisableController", SendMessageOptions.DontRequireReceiver);

@@ -31,17 +31,17 @@ namespace UnityEngine
         /// Copies a GameObject with its children and components, references among them pointing
         /// into the copy; the copy is active whatever the original was.
         /// </summary>
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var map = new Dictionary<Object, Object>();
-            GameObject copy = Engine.Clone((GameObject)original, map);
+            GameObject copy = Engine.Clone(original as GameObject, map);
             foreach (Component component in map.Values.OfType<Component>().Where(c => !(c is Transform)))
                 Engine.Remap(component, map);
             copy.name = original.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             copy.SetActive(true);
-            return copy;
+            return copy as T;
         }
 
         public static void Destroy(Object obj) => DestroyImmediate(obj);
