@@ -33,7 +33,7 @@ public class TCS_LightsShowroom : MonoBehaviour
         // frame, so the colour eases in rather than snapping.
         Color c = new Color(Mathf.Lerp(illuminMaterial.color.r, red, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.g, green, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.b, blue, Time.deltaTime / 3f), 1f);
         illuminMaterial.color = c;
-        DynamicGI.SetEmissive(lightsMain.GetComponent<MeshRenderer>(), c); ;
+        DynamicGI.SetEmissive(lightsMain.GetComponent<MeshRenderer>(), c);
 
         if (parentLights.Length > 0)
         {
